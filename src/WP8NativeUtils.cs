@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class WP8NativeUtils {
+
+	public static void ShowPreloader() {
+	}
+	
+	public static void HidePreloader() {
+	}
+	
+}

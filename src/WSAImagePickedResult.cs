@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WSAImagePickedResult {
+	
+	public WSAImagePickedResult() {
+	
+	}	
+	
+}

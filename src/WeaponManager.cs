@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// This class has no behaviour.
+/// </summary>
+public class WeaponManager : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}

@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// A health pickup that heals 2..8 through GM.HPHitp. It keeps its spawn rotation.
+/// </summary>
+public class medikit : MonoBehaviour
+{
+
+    private float f;
+    bool active = true;
+    private Vector3 one = new Vector3(0f, 1f, 0f);
+    private Vector3 one2 = new Vector3(0f, 10f, 0f);
+
+    // Use this for initialization
+    void Start()
+    {
+        check();
+        // This is the same double check chain as in the other pickups.
+        Invoke("check", 1f);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (active)
+        {
+            transform.Rotate(one);
+        }
+        else
+        {
+            transform.Rotate(one2);
+        }
+    }
+
+    void check()
+    {
+        if (transform.parent == null)
+        {
+            transform.parent = GameObject.Find("Medi").transform;
+        }
+        if (PhotonNetwork.isMasterClient)
+        {
+            f += 1f;
+            if (f > 30f)
+            {
+                PhotonNetwork.Destroy(gameObject);
+            }
+        }
+        Invoke("check", 1f);
+    }
+
+    public void OnTriggerEnter(Collider coll)
+    {
+        if (coll.tag.Equals("Player"))
+        {
+            if (active)
+            {
+                if (coll.GetComponent<Player_Controller>().pv.isMine)
+                {
+                    SoundManager.SM.PlayAudio(SoundManager.SM.GetMedi, 1f);
+                    coll.GetComponent<Player_Controller>().GM.HPHitp(Random.Range(2, 9));
+                    GetComponent<PhotonView>().RPC("Deleted", PhotonTargets.MasterClient);
+
+                }
+                // This disables the pickup on every client that touched it, local player or not.
+                active = false;
+            }
+        }
+    }
+
+    [PunRPC]
+    public void Deleted()
+    {
+        PhotonNetwork.Destroy(gameObject);
+    }
+}
