@@ -1,0 +1,5 @@
+public enum WP8DialogResult {
+	YES,
+	NO,
+	DECLINED
+}
