@@ -81,6 +81,7 @@ public class ServerManager : Photon.MonoBehaviour
 
         ServerText.text = string.Empty;
         servertype = i;
+        PlayerPrefs.SetInt("Server", i);
 
         if (i == 0)
         {
