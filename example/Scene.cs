@@ -171,7 +171,7 @@ public static class Scene {
     for (int i = 0; i < 4; i++) ai.HandWeapon[i] = botHand.transform.GetChild(i).gameObject;
     ai.NamePan = NameLabel(bot);
     var aiget = Make("Aiget", bot, "Aiget");
-    Sphere(aiget, 1).center = new Vector3(0, 1, 0);
+    Sphere(aiget, 0.8f).center = new Vector3(0, 1, 0);
     Add<aiget>(aiget);
     Skin(bot, shader).ai = true;
     Resources.Register("Player_AI", bot);
@@ -257,7 +257,7 @@ public static class Scene {
       var t = g.GetComponent<Text>();
       if (t != null && t.alpha > 0 && t.text.Length > 0) {
         var colour = t.color.ToString();
-        Console.WriteLine($"{g.name}: {t.text.Replace("\n", " | ")}" + (colour == "white" ? "" : $" ({colour})"));
+        Console.WriteLine($"{g.name}: {t.text.TrimEnd('\n').Replace("\n", " | ")}" + (colour == "white" ? "" : $" ({colour})"));
       }
       var s = g.GetComponent<Slider>();
       if (s != null) Console.WriteLine($"{g.name}: {s.value.ToString("F2", CultureInfo.InvariantCulture)}");
