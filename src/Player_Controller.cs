@@ -484,7 +484,7 @@ public class Player_Controller : MonoBehaviour {
         {
             return;
         }
-        float vogan = Speed_Vogan + Speed_Vogan2 - Speed_Vogan3;
+        float vogan = Speed_Vogan + Speed_Vogan2 + Speed_Vogan3;
         if (vogan < 3) vogan = 2.8f;
    
         cc.Move(new Vector3(move.x / vogan, 0, move.y / vogan));
@@ -547,8 +547,6 @@ public class Player_Controller : MonoBehaviour {
             {
 
                 GM.WS.OnClicked(LastWeapon);
-                pv.RPC("WeaponSetting", PhotonTargets.Others, LastWeapon);
-                WeaponSetting(LastWeapon);
                 reload = true;
             }
         }
@@ -568,8 +566,6 @@ public class Player_Controller : MonoBehaviour {
             if (Weapon10ammo <= 10)
             {
                 GM.WS.OnClicked(LastWeapon);
-                pv.RPC("WeaponSetting", PhotonTargets.Others, LastWeapon);
-                WeaponSetting(LastWeapon);
                 reload = true;
             }
         }
