@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -26,10 +25,10 @@ public class FlowTests : Play {
     Assert.Equal("Europe Server Ver1.0", Text("ServerText"));
     Do("send GameManager ServerSelect 9", "wait 4");
     Assert.Equal("Europe Server Ver1.0", Text("ServerText"));
-    File.WriteAllText(prefs, "Server=2");
+    Do("send GameManager ServerSelect 4", "wait 4");
     Scene.Build(prefs);
     Do("wait 4");
-    Assert.Equal("Europe Server Ver1.0", Text("ServerText"));
+    Assert.Equal("Japan Server Ver1.0", Text("ServerText"));
   }
 
   [Fact]
