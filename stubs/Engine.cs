@@ -217,6 +217,7 @@ namespace UnityEngine {
 
     /// <summary>Clears the scene and every service for a new start, with PlayerPrefs kept in prefsPath.</summary>
     public static void Reset(string prefsPath) {
+      PhotonNetwork.Reset();
       foreach (var g in objects) Kill(g);
       objects.Clear(); doomed.Clear(); invokes.Clear(); later.Clear();
       time = fixedTime = 0;
@@ -226,7 +227,6 @@ namespace UnityEngine {
       Resources.assets.Clear();
       SceneManagement.SceneManager.active = "Main";
       PlayerPrefs.Load(prefsPath);
-      PhotonNetwork.Reset();
       Advertisements.Advertisement.ready = false;
       GoogleMobileAd.Reset();
     }
@@ -238,7 +238,7 @@ namespace UnityEngine {
     public static void Frame() {
       var calls = later.ToArray();
       later.Clear();
-      foreach (var a in calls) Guard(a);
+      foreach (var a in calls) a();
       Each(-1);
       time += 1f / 45;
       while (fixedTime + 0.02f <= time + 1e-4f) {
@@ -343,14 +343,10 @@ namespace UnityEngine {
     // As in Unity, an exception in a script is reported and the loop goes on.
     internal static void Invoke(MethodInfo m, object target, object[] args) {
       try { m.Invoke(target, args); }
-      catch (TargetInvocationException e) { Report(e.InnerException); }
+      catch (TargetInvocationException e) {
+        Console.Error.WriteLine($"{e.InnerException.GetType().Name}: {e.InnerException.Message}\n{e.InnerException.StackTrace?.Split('\n')[0]}");
+      }
     }
-
-    static void Guard(Action a) {
-      try { a(); } catch (Exception e) { Report(e); }
-    }
-
-    static void Report(Exception e) => Console.Error.WriteLine($"{e.GetType().Name}: {e.Message}\n{e.StackTrace?.Split('\n').FirstOrDefault()}");
   }
 }
 
