@@ -122,7 +122,6 @@ namespace UnityEngine {
 
   public class Component : Object {
     internal bool awoken, started;
-    internal MethodInfo[] hooks;
     public GameObject gameObject { get; internal set; }
     public Transform transform => gameObject.transform;
     public string tag { get => gameObject.tag; set => gameObject.tag = value; }
@@ -289,9 +288,10 @@ namespace UnityEngine {
     static readonly Dictionary<Type, MethodInfo[]> hookCache = new Dictionary<Type, MethodInfo[]>();
 
     static void Hook(Component c, int hook) {
-      if (c.hooks == null && !hookCache.TryGetValue(c.GetType(), out c.hooks))
-        hookCache[c.GetType()] = c.hooks = hookNames.Select(n => Methods(c.GetType(), n).FirstOrDefault(m => m.GetParameters().Length == 0)).ToArray();
-      if (c.hooks[hook] != null) Invoke(c.hooks[hook], c, null);
+      var type = c.GetType();
+      if (!hookCache.TryGetValue(type, out var hooks))
+        hookCache[type] = hooks = hookNames.Select(n => Methods(type, n).FirstOrDefault(m => m.GetParameters().Length == 0)).ToArray();
+      if (hooks[hook] != null) Invoke(hooks[hook], c, null);
     }
 
     static void Each(int hook) {
