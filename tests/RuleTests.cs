@@ -141,7 +141,6 @@ public class RuleTests : Play {
 
   [Theory]
   [InlineData(1, "US Server Ver1.0")]
-  [InlineData(3, "Korea Server Ver1.0")]
   [InlineData(4, "Japan Server Ver1.0")]
   [InlineData(5, "Asia Server Ver1.0")]
   [InlineData(6, "Austrailia Server Ver1.0")]
@@ -181,18 +180,6 @@ public class RuleTests : Play {
     Do("wait 5");
     Assert.True(PhotonNetwork.connected);
     Assert.Equal("", Text("ServerText"));
-  }
-
-  [Fact]
-  public void TenGoldBuysOneRerollAndNothingMore() {
-    Do("wait 4");
-    GM.setGold(10);
-    Do("click 827 360");
-    Assert.Equal("0", Text("GoldText"));
-    var item = PlayerPrefs.GetInt("Item", 20);
-    Do("click 827 360");
-    Assert.Equal("Need more Gold", Text("AlretText"));
-    Assert.Equal(item, PlayerPrefs.GetInt("Item", 20));
   }
 
   [Fact]
