@@ -484,7 +484,7 @@ public class Player_Controller : MonoBehaviour {
         {
             return;
         }
-        float vogan = Speed_Vogan + Speed_Vogan2 + Speed_Vogan3;
+        float vogan = Speed_Vogan + Speed_Vogan2 - Speed_Vogan3;
         if (vogan < 3) vogan = 2.8f;
    
         cc.Move(new Vector3(move.x / vogan, 0, move.y / vogan));

@@ -13,7 +13,7 @@ public class RuleTests : Play {
   }
 
   [Fact]
-  public void MovingIsFasterOnSpeedBoostAndSlowerWhenHurtOrBig() {
+  public void MovingIsFasterOnSpeedBoostAndWhenHurtAndSlowerWhenBig() {
     NoBots();
     var ann = Spawn();
     var normal = Run(ann);
@@ -21,7 +21,7 @@ public class RuleTests : Play {
     Assert.True(Run(ann) > normal);
     ann.speedtime = 0;
     GM.HPHitm(5);
-    Assert.True(Run(ann) < normal);
+    Assert.True(Run(ann) > normal);
     GM.HPHitp(5);
     GM.addExp(500);
     Assert.True(Run(ann) < normal);
