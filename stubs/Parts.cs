@@ -156,7 +156,9 @@ namespace UnityEngine.UI {
   }
 
   public class Slider : Behaviour {
-    public float value;
+    float value_;
+    /// <summary>Kept within the default range, 0..1.</summary>
+    public float value { get => value_; set => value_ = Math.Clamp(value, 0f, 1f); }
   }
 
   public class Image : Behaviour {
