@@ -238,6 +238,8 @@ public static class Scene {
   // converted to the type that it takes.
   static void Send(string name, string method, string arg) {
     var g = GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+    // On WeaponMenu, OnClicked N is a tap on weapon N's button, child N-1: a disabled Button takes no tap.
+    if (g.GetComponent<WeaponSelect>() != null && method == "OnClicked" && arg != null && !g.transform.GetChild(int.Parse(arg) - 1).GetComponent<Button>().enabled) return;
     foreach (var c in g.GetComponents<MonoBehaviour>()) {
       var m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
         .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
@@ -253,6 +255,8 @@ public static class Scene {
 
   static void Show() {
     Console.WriteLine("panels: " + string.Join(" ", panels.Where(p => p.activeInHierarchy).Select(p => p.name)));
+    var menu = panels[4].transform;
+    if (menu.gameObject.activeInHierarchy) Console.WriteLine("WeaponMenu: " + string.Join(" ", Enumerable.Range(1, 10).Where(n => menu.GetChild(n - 1).GetComponent<Button>().enabled)));
     foreach (var g in Host.Objects.ToList()) {
       var t = g.GetComponent<Text>();
       if (t != null && t.alpha > 0 && t.text.Length > 0) {

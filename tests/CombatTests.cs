@@ -39,7 +39,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J8_WeaponMenuUnlocksByLevelAndAmmoAndSwitchesTheWeapon() {
+  public void J8_WeaponMenuUnlocksByLevelAndAmmoAndSwitchesTheWeaponButALockedButtonTakesNoTap() {
     NoBots();
     var ann = Spawn();
     GM.addExp(1050);
@@ -47,15 +47,20 @@ public class CombatTests : Play {
     var menu = GameObject.Find("WeaponMenu").transform;
     Assert.Equal(new[] { 1, 2, 3, 8, 9 }, Enumerable.Range(1, 9).Where(i => menu.GetChild(i).GetComponent<UnityEngine.UI.Button>().enabled));
     Do("send WeaponMenu OnClicked 8");
+    Assert.True(Shown("WeaponMenu"));
+    Assert.Equal(1, ann.Weapon);
+    Do("send WeaponMenu OnClicked 10");
     Assert.False(Shown("WeaponMenu"));
+    Assert.Equal(10, ann.Weapon);
+    Assert.Same(GM.WS.w[9], GM.WS.WC.sprite);
+    Assert.Equal(7f, Camera.main.GetComponent<Follow_Camera>().vogan);
+    GM.addExp(4200);
+    Do("send WeaponSelectButton OnClicked", "send WeaponMenu OnClicked 8");
     Assert.Equal(8, ann.Weapon);
     Assert.Equal("Sword", Text("AmmoText"));
-    Assert.Same(GM.WS.w[7], GM.WS.WC.sprite);
-    Do("send WeaponSelectButton OnClicked", "send WeaponMenu OnClicked 5");
-    Assert.Equal(7f, Camera.main.GetComponent<Follow_Camera>().vogan);
     Do("send WeaponSelectButton OnClicked", "send WeaponMenu OnClicked2");
     Assert.False(Shown("WeaponMenu"));
-    Assert.Equal(5, ann.Weapon);
+    Assert.Equal(8, ann.Weapon);
   }
 
   [Fact]
