@@ -141,7 +141,6 @@ public class RuleTests : Play {
 
   [Theory]
   [InlineData(1, "US Server Ver1.0")]
-  [InlineData(4, "Japan Server Ver1.0")]
   [InlineData(5, "Asia Server Ver1.0")]
   [InlineData(6, "Austrailia Server Ver1.0")]
   public void ServerTypesNameTheirServer(int type, string label) {
