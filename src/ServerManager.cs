@@ -135,8 +135,10 @@ public class ServerManager : Photon.MonoBehaviour
         // The "connecting" text repeats every 1.5 s until connected; see Connecttext.
         Invoke("Connecttext", 1.5f);
         // The game version string is "<Version>.<scene index>", e.g. 10 and scene 0 give "10.0".
-        // Clients only meet when both parts match.
-        PhotonNetwork.ConnectUsingSettings(Version + "." + SceneManagerHelper.ActiveSceneBuildIndex);
+        // Clients only meet when both parts match. A connect refused while the disconnect above is
+        // still pending re-arms Update, which tries again once it is done.
+        if (!PhotonNetwork.ConnectUsingSettings(Version + "." + SceneManagerHelper.ActiveSceneBuildIndex))
+            ConnectInUpdate = true;
     }
 
     public void Connect1sec()

@@ -48,6 +48,7 @@ public static class PhotonNetwork {
   static Room room;
   static string version;
   static int session;
+  static bool disconnecting;
 
   public static bool autoJoinLobby = true, connected, connecting;
   public static ServerSettings PhotonServerSettings = new ServerSettings();
@@ -57,6 +58,7 @@ public static class PhotonNetwork {
 
   internal static void Reset() {
     Disconnect();
+    disconnecting = false;
     rooms.Clear();
     autoJoinLobby = true;
     PhotonServerSettings = new ServerSettings();
@@ -69,7 +71,9 @@ public static class PhotonNetwork {
     Host.Later(() => { if (s == session) a(); });
   }
 
-  public static void ConnectUsingSettings(string gameVersion) {
+  /// <summary>Refused (false) unless disconnected: a disconnect completes only in the next frame.</summary>
+  public static bool ConnectUsingSettings(string gameVersion) {
+    if (connected || connecting || disconnecting) return false;
     version = gameVersion;
     connecting = true;
     Later(() => {
@@ -77,11 +81,14 @@ public static class PhotonNetwork {
       connected = true;
       Host.Broadcast(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster");
     });
+    return true;
   }
 
   /// <summary>Leaves the room; this client's copies of networked objects go with it.</summary>
   public static void Disconnect() {
     session++;
+    disconnecting = true;
+    Host.Later(() => disconnecting = false);
     connected = connecting = false;
     if (room == null) return;
     room.players.Remove(player);

@@ -163,7 +163,7 @@ public class RuleTests : Play {
 
   [Fact]
   public void ConnectFailureFallsBackToBestRegionAndOnlyAFullServerRetriesTheSame() {
-    Do("wait 4", "send GameManager ServerSelect 2");
+    Do("wait 4", "send GameManager ServerSelect 2", "wait 0.03");
     PhotonNetwork.Disconnect();
     ServerManager.SM.OnConnectionFail((DisconnectCause)7);
     Do("wait 4");
@@ -172,7 +172,7 @@ public class RuleTests : Play {
     Assert.Equal("Server is full,\nReconnect...", Text("AlretText"));
     Do("wait 5");
     Assert.Equal("Europe Server Ver1.0", Text("ServerText"));
-    Do("send GameManager ServerSelect 2");
+    Do("send GameManager ServerSelect 2", "wait 0.03");
     PhotonNetwork.Disconnect();
     ServerManager.SM.OnFailedToConnectToPhoton();
     Assert.Equal("Server connect Err,\nAnother Server Connect", Text("AlretText"));
