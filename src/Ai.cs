@@ -171,6 +171,7 @@ public class Ai : MonoBehaviour {
 					g=Instantiate(Resources.Load("Bullet") as GameObject,v3,this.transform.rotation) as GameObject;
 					g.GetComponent<Bullet>().SetBullet((int)i[0],BG,(int)i[1],j,Name);
 				}
+				g.transform.parent=BS;
 				
 			}
 		}else{

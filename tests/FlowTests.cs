@@ -47,6 +47,7 @@ public class FlowTests : Play {
 
   [Fact]
   public void J4_PlaySpawnsTheNamedPlayerOrANumberedOne() {
+    NoBots();
     Do("wait 4", "send Playbutton OnClicked", "wait 1");
     Assert.Matches("^P[0-9]{4}$", GM.PC.name);
     Do("send GameManager selfdead", "wait 3.5");

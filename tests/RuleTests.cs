@@ -40,6 +40,11 @@ public class RuleTests : Play {
     Assert.Equal("0", Text("AmmoText"));
     Do("wait 2.1");
     Assert.Equal("3", Text("AmmoText"));
+    Assert.True(GameObject.Find("Bullet_Gabage").transform.childCount >= 6);
+    var bob = Bot("Bob", 3, ann.transform.position + new Vector3(0, 0, 60));
+    var flying = Flying;
+    BotFires(bob, ann.transform);
+    Assert.Equal(flying + 6, Flying);
   }
 
   [Fact]
