@@ -62,13 +62,13 @@ public class WeaponSelect : MonoBehaviour {
             }
         }
         // Children 8 and 9 do not depend on level. They unlock only with more than 10 rounds of
-        // weapon 9 or weapon 10 ammo.
-        if (GM.PC.Weapon9ammo > 10)
+        // weapon 9 or weapon 10 ammo, so they stay locked before the local player has spawned.
+        if (GM.PC != null && GM.PC.Weapon9ammo > 10)
         {
             transform.GetChild(8).GetComponent<Image>().sprite = w[8];
             transform.GetChild(8).GetComponent<Button>().enabled = true;
         }
-        if (GM.PC.Weapon10ammo > 10)
+        if (GM.PC != null && GM.PC.Weapon10ammo > 10)
         {
             transform.GetChild(9).GetComponent<Image>().sprite = w[9];
             transform.GetChild(9).GetComponent<Button>().enabled = true;

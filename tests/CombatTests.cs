@@ -41,10 +41,14 @@ public class CombatTests : Play {
   [Fact]
   public void J8_WeaponMenuUnlocksByLevelAndAmmoAndSwitchesTheWeaponButALockedButtonTakesNoTap() {
     NoBots();
+    Do("wait 4");
+    GM.WS.WC.GetComponent<WeaponSelectButton>().OnClicked();
+    var menu = GameObject.Find("WeaponMenu").transform;
+    Assert.Empty(Enumerable.Range(1, 9).Where(i => menu.GetChild(i).GetComponent<UnityEngine.UI.Button>().enabled));
+    Do("send WeaponMenu OnClicked2");
     var ann = Spawn();
     GM.addExp(1050);
     Do("send WeaponSelectButton OnClicked");
-    var menu = GameObject.Find("WeaponMenu").transform;
     Assert.Equal(new[] { 1, 2, 3, 8, 9 }, Enumerable.Range(1, 9).Where(i => menu.GetChild(i).GetComponent<UnityEngine.UI.Button>().enabled));
     Do("send WeaponMenu OnClicked 8");
     Assert.True(Shown("WeaponMenu"));
