@@ -19,9 +19,6 @@ public class ammo : MonoBehaviour
     {
         transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 30f));
         check();
-        // This schedules a second check chain alongside the one check() starts itself, so the
-        // lifetime counter advances about twice per second.
-        Invoke("check", 1f);
     }
 
     // Update is called once per frame

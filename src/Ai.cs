@@ -277,6 +277,7 @@ public class Ai : MonoBehaviour {
 				targetTime-=Time.deltaTime;
 				if(targetTime<=0){
 					target=null;
+					return;
 					
 				}
 				if(Vector3.Distance(target.transform.position,this.transform.position)>5&&!reload&&bb2<=0){
@@ -327,6 +328,7 @@ public class Ai : MonoBehaviour {
 				nma.SetDestination(ran);
 			}
 		}catch(System.Exception e){
+			Debug.Log(e);
 
 		}
 	}

@@ -57,9 +57,9 @@ using UnityEngine.UI;
   public static int Weapon_Handgun = 1;
 
   /// <summary>
-  /// 67 bot names; setMaster picks from these.
+  /// 68 bot names; setMaster picks from these.
   /// </summary>
-  string[] ainame = new string[67];
+  string[] ainame = new string[68];
 
   public int aiai = 9;
 
@@ -115,7 +115,7 @@ using UnityEngine.UI;
     ainame[27] = "스트라이커";
     ainame[28] = "Killer";
     ainame[29] = "ㅜ.ㅜ";
-    ainame[29] = "ㅡㅡ";
+    ainame[67] = "ㅡㅡ";
     ainame[30] = "My";
     ainame[31] = "Baby";
     ainame[32] = "fewrga";
@@ -273,7 +273,7 @@ using UnityEngine.UI;
             parameter[0] = "A" + UnityEngine.Random.Range(1000, 9999);
           }
           else {
-            parameter[0] = ainame[UnityEngine.Random.Range(0, 66)];
+            parameter[0] = ainame[UnityEngine.Random.Range(0, ainame.Length)];
           }
           parameter[1] = UnityEngine.Random.Range(1, 4);
           PhotonNetwork.InstantiateSceneObject("Player_AI",

@@ -24,14 +24,15 @@ public class NickAds_Button : MonoBehaviour {
   }
 
   public void OnClicked() {
-    // The ad flag is raised before showing and cleared in the result callback. If the ad is not
-    // ready, it stays raised.
+    // The ad flag is raised before showing and cleared in the result callback, or at once when no
+    // ad is ready.
     ServerManager.SM.ad = true;
     if (Advertisement.IsReady()) {
       var options = new ShowOptions { resultCallback = HandleShowResult };
       Advertisement.Show(null, options);
     }
     else {
+      ServerManager.SM.ad = false;
       ViewManager.VM.AlretText("No Ads");
     }
   }

@@ -200,11 +200,11 @@ public class Player_Controller : MonoBehaviour {
                     o[0] = Weapon;
                     o[1] = autoshootowner;
                     if (pv.isMine) {
-                        GM.AmmoText.text = (Wepon_Reload - Shoot_Count).ToString();
 						Shoot_Count++;
+                        GM.AmmoText.text = (Wepon_Reload - Shoot_Count).ToString();
                     }
 					ShootRPC(o);
-					if(Shoot_Count>Wepon_Reload)
+					if(Shoot_Count>=Wepon_Reload)
 					{
 						pv.RPC("ShootRPC_Reloaded", PhotonTargets.All, null);
                         ani.SetBool("Reload_b", true);

@@ -14,9 +14,6 @@ public class gold : MonoBehaviour
     {
         transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 30f));
         check();
-        // This is the same double check chain as in ammo, so the lifetime passes about twice as
-        // fast as the counter suggests.
-        Invoke("check", 1f);
     }
 
     // Update is called once per frame

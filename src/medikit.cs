@@ -15,8 +15,6 @@ public class medikit : MonoBehaviour
     void Start()
     {
         check();
-        // This is the same double check chain as in the other pickups.
-        Invoke("check", 1f);
     }
 
     // Update is called once per frame

@@ -16,8 +16,6 @@ public class speed : MonoBehaviour
     {
         transform.rotation = Quaternion.Euler(new Vector3(0f, 90f, 30f));
         check();
-        // This is the same double check chain as in the other pickups.
-        Invoke("check", 1f);
     }
 
     // Update is called once per frame

@@ -118,6 +118,8 @@ public class CombatTests : Play {
     Assert.InRange(ann.speedtime, 4.8f, 5f);
     Assert.InRange(ann.Weapon9ammo, 18, 42);
     Assert.DoesNotContain(Host.Objects, g => g.name == "Speed(Clone)" && Vector3.Distance(g.transform.position, ann.transform.position) < 3);
+    Assert.True(old != null);
+    Do("wait 14");
     Assert.True(old == null);
   }
 
