@@ -71,9 +71,9 @@ public static class PhotonNetwork {
     Host.Later(() => { if (s == session) a(); });
   }
 
-  /// <summary>Refused (false) unless disconnected: a disconnect completes only in the next frame.</summary>
+  /// <summary>Refused (false) while a disconnect is pending: it completes only in the next frame.</summary>
   public static bool ConnectUsingSettings(string gameVersion) {
-    if (connected || connecting || disconnecting) return false;
+    if (disconnecting) return false;
     version = gameVersion;
     connecting = true;
     Later(() => {
