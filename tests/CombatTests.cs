@@ -44,7 +44,7 @@ public class CombatTests : Play {
     Do("wait 4");
     GM.WS.WC.GetComponent<WeaponSelectButton>().OnClicked();
     var menu = GameObject.Find("WeaponMenu").transform;
-    Assert.Empty(Enumerable.Range(1, 9).Where(i => menu.GetChild(i).GetComponent<UnityEngine.UI.Button>().enabled));
+    Assert.DoesNotContain(Enumerable.Range(1, 9), i => menu.GetChild(i).GetComponent<UnityEngine.UI.Button>().enabled);
     Do("send WeaponMenu OnClicked2");
     var ann = Spawn();
     GM.addExp(1050);
