@@ -76,8 +76,7 @@ using UnityEngine.UI;
   void Start() {
 
     GM = this;
-    // -1 keeps the screen from sleeping during play.
-    Screen.sleepTimeout = -1;
+    Screen.sleepTimeout = SleepTimeout.NeverSleep;
     Application.targetFrameRate = 45;
     scorelist = GameObject.Find("Scorelist").transform;
     scorelistg = GameObject.Find("Scorelist_G").transform;

@@ -29,6 +29,10 @@ namespace UnityEngine {
     public static int sleepTimeout;
   }
 
+  public static class SleepTimeout {
+    public const int NeverSleep = -1;
+  }
+
   /// <summary>Kept in the file that the host names, written on every change.</summary>
   public static class PlayerPrefs {
     static string path;
