@@ -419,10 +419,10 @@ using UnityEngine.UI;
         vogan = Level * 0.03f;
       }
       else if (Level < 40) {
-        vogan = 0.59999996f + (Level - 20) * 0.02f;
+        vogan = 0.03f * 20 + (Level - 20) * 0.02f;
       }
       else {
-        vogan = 0.99999994f + (Level - 40) * 0.01f;
+        vogan = 0.03f * 20 + 0.02f * 20 + (Level - 40) * 0.01f;
       }
       PC.transform.localScale = new Vector3(1f + vogan, 1f + vogan, 1f + vogan);
 
