@@ -81,7 +81,7 @@ using UnityEngine.UI;
     scorelist = GameObject.Find("Scorelist").transform;
     scorelistg = GameObject.Find("Scorelist_G").transform;
     GoogleMobileAd.Init();
-    GoogleMobileAd.OnInterstitialLoaded += GoogleMobileAd_OnInterstitialOpened;
+    GoogleMobileAd.OnInterstitialLoaded += GoogleMobileAd_OnInterstitialLoaded;
     GoogleMobileAd.OnInterstitialClosed += GoogleMobileAd_OnInterstitialClosed;
     GoogleAnalytics.StartTracking();
     ainame[0] = "Jez";
@@ -164,7 +164,7 @@ using UnityEngine.UI;
     Invoke("setMaster", 1f);
   }
 
-  private void GoogleMobileAd_OnInterstitialOpened() {
+  private void GoogleMobileAd_OnInterstitialLoaded() {
     ServerManager.SM.ad = true;
   }
 
@@ -264,8 +264,8 @@ using UnityEngine.UI;
             Quaternion.identity, 0, null);
           }
         }
-        int PC = PM.childCount;
-        if (AI.childCount < aiai - PC) {
+        int players = PM.childCount;
+        if (AI.childCount < aiai - players) {
           object[] parameter = new object[2];
           // About 3 in 11 bots get a random "A" number name instead of a listed one.
           if (UnityEngine.Random.Range(0, 11) <= 2) {
@@ -284,11 +284,11 @@ using UnityEngine.UI;
       if (scorelist.transform.childCount < 250) {
         // Boxes parked under Scorelist_G are reused before new ones are created.
         if (scorelistg.childCount > 0) {
-          GameObject ffff = scorelistg.GetChild(0).gameObject;
-          ffff.transform.position = new Vector3(UnityEngine.Random.Range(-270f, 220f),
+          GameObject box = scorelistg.GetChild(0).gameObject;
+          box.transform.position = new Vector3(UnityEngine.Random.Range(-270f, 220f),
             0.7f, UnityEngine.Random.Range(-33f, 210f));
-          ffff.GetComponent<ScoreBox>().setScore(UnityEngine.Random.Range(9, 21));
-          ffff.transform.parent = scorelist;
+          box.GetComponent<ScoreBox>().setScore(UnityEngine.Random.Range(9, 21));
+          box.transform.parent = scorelist;
         }
         else {
           GameObject item = Instantiate(Resources.Load("ScoreBox") as GameObject, new Vector3(UnityEngine.Random.Range(-270f, 220f),
@@ -367,12 +367,12 @@ using UnityEngine.UI;
       dic[m.ToString()] = AI.score;
     }
 
-    var kk = dic.OrderByDescending(n => n.Value);
+    var ranked = dic.OrderByDescending(n => n.Value);
 
-    for (int i = 0; i < kk.Count(); i++) {
+    for (int i = 0; i < ranked.Count(); i++) {
       StringBuilder m = new StringBuilder();
       m.Append("#");m.Append(i+1);m.Append(". ");
-      m.Append(kk.ElementAt(i).Key);m.Append("\n");
+      m.Append(ranked.ElementAt(i).Key);m.Append("\n");
       result.Append(m.ToString());
       // The break comes after appending, so up to 11 rows are shown.
       if (i >= 10) {
