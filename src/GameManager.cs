@@ -449,8 +449,7 @@ using UnityEngine.UI;
       hp = PC.MaxHP + 1168;
     }
     PC.Speed_Vogan3 = 1f-((float)PC.HP / (float)PC.MaxHP);
-    float va = (float)PC.HP / (float)PC.MaxHP;
-    HP_Gauge.value = va;
+    HP_Gauge.value = (float)PC.HP / (float)PC.MaxHP;
     StringBuilder m = new StringBuilder();
     m.Append("HP "); m.Append(PC.HP); m.Append(" / "); m.Append(PC.MaxHP);
     HPText.text = m.ToString();
@@ -476,8 +475,7 @@ using UnityEngine.UI;
     if (PC.HP < 0) {
       PC.HP = 0;
     }
-    float va = (float)PC.HP / (float)PC.MaxHP;
-    HP_Gauge.value = va;
+    HP_Gauge.value = (float)PC.HP / (float)PC.MaxHP;
     StringBuilder m = new StringBuilder();
     m.Append("HP "); m.Append(PC.HP); m.Append(" / "); m.Append(PC.MaxHP);
     HPText.text = m.ToString();
@@ -485,7 +483,6 @@ using UnityEngine.UI;
 
   void setGauge() {
     // NeedExp is always at least 50 after setLevel, so this never divides by zero.
-    float a = (float)Exp / (float)NeedExp;
-    Exp_Gauge.value = a;
+    Exp_Gauge.value = (float)Exp / (float)NeedExp;
   }
 }
