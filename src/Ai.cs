@@ -11,10 +11,10 @@ public class Ai : MonoBehaviour {
 	private float st;
 	private bool reload;
 	private Vector3 ran;
-	private float bb = 50;
-	private float bb2;
+	private float wanderRange = 50;
+	private float wanderTime;
 	public float bb3;
-	int sss=6;
+	int Shoot_Count=6;
 	public TextMesh NamePan;
 	[HideInInspector] public GameManager GM;
 	public bool Alive=true;
@@ -55,7 +55,7 @@ public class Ai : MonoBehaviour {
 		NamePan.text=Name;
 		PP=this.transform.FindChild("Shoot_eff");
 		PS=PP.GetComponent<ParticleSystem>();
-		ran=new Vector3(this.transform.position.x+Random.Range(-bb,bb),0,this.transform.position.z+Random.Range(-bb,bb));
+		ran=new Vector3(this.transform.position.x+Random.Range(-wanderRange,wanderRange),0,this.transform.position.z+Random.Range(-wanderRange,wanderRange));
 		WeaponSetting((int)pv.instantiationData[1]);
 		GetComponent<SphereCollider>().radius=Random.Range(35f,65f);
 		ani.SetFloat("Speed_f",1);
@@ -130,19 +130,19 @@ public class Ai : MonoBehaviour {
 		MAXHP++;
 		exp=exp-NeedExp;
 		NeedExp=Level*50;
-		float kk=0;
+		float vogan=0;
 		if(Level<20){
-			kk=Level*0.03f;
+			vogan=Level*0.03f;
 		}else if(Level<40)
 		{
 			
-			kk=0.03f*20+(Level-20)*0.02f;
+			vogan=0.03f*20+(Level-20)*0.02f;
 		}else
 		{
-			kk=0.03f*20+0.02f*20+(Level-40)*0.01f;
+			vogan=0.03f*20+0.02f*20+(Level-40)*0.01f;
 		}
 		
-		this.transform.localScale=new Vector3(1+kk,1+kk,1+kk);
+		this.transform.localScale=new Vector3(1+vogan,1+vogan,1+vogan);
 		if(exp>=NeedExp){
 			levelup();
 		}
@@ -280,21 +280,21 @@ public class Ai : MonoBehaviour {
 					return;
 					
 				}
-				if(Vector3.Distance(target.transform.position,this.transform.position)>5&&!reload&&bb2<=0){
-					ran=new Vector3(this.transform.position.x+Random.Range(-bb,bb),0,this.transform.position.z+Random.Range(-bb,bb));
+				if(Vector3.Distance(target.transform.position,this.transform.position)>5&&!reload&&wanderTime<=0){
+					ran=new Vector3(this.transform.position.x+Random.Range(-wanderRange,wanderRange),0,this.transform.position.z+Random.Range(-wanderRange,wanderRange));
 					nma.SetDestination(target.position);
 				}else{
-					bb2-=Time.fixedDeltaTime;
+					wanderTime-=Time.fixedDeltaTime;
 					
 					if(Vector3.Distance(ran,this.transform.position)<2){
-						ran=new Vector3(this.transform.position.x+Random.Range(-bb,bb),0,this.transform.position.z+Random.Range(-bb,bb));
-						bb2=Random.Range(0.5f,3.0f);
+						ran=new Vector3(this.transform.position.x+Random.Range(-wanderRange,wanderRange),0,this.transform.position.z+Random.Range(-wanderRange,wanderRange));
+						wanderTime=Random.Range(0.5f,3.0f);
 					}
 					nma.SetDestination(ran);
 				}
 				if(reload){
 					if(st>Wepon_Reload_time){
-						sss=0;
+						Shoot_Count=0;
 						reload=false;
 					}
 				}else
@@ -302,28 +302,28 @@ public class Ai : MonoBehaviour {
 					if(st>Wepon_Rapid)
 					{
 						st=0;
-						sss++;
+						Shoot_Count++;
 						ani.SetBool("Shoot_b",true);
 						
 						object[] o=new object[2];
 						o[0]=Weapon;
 						o[1]=-1;
 						this.pv.RPC("ShootRPCAI",PhotonTargets.All,o);
-						if(sss>Wepon_Reload){
+						if(Shoot_Count>Wepon_Reload){
 							reload=true;
 						}
 					}
 				}
 			}
 			else{
-				bb2-=Time.fixedDeltaTime;
+				wanderTime-=Time.fixedDeltaTime;
 				if(Vector3.Distance(ran,this.transform.position)<2){
-					bb2=Random.Range(0.5f,3.0f);
-					ran=new Vector3(this.transform.position.x+Random.Range(-bb,bb),0,this.transform.position.z+Random.Range(-bb,bb));
+					wanderTime=Random.Range(0.5f,3.0f);
+					ran=new Vector3(this.transform.position.x+Random.Range(-wanderRange,wanderRange),0,this.transform.position.z+Random.Range(-wanderRange,wanderRange));
 				}
-				if(bb2<0)
+				if(wanderTime<0)
 				{
-					ran=new Vector3(this.transform.position.x+Random.Range(-bb,bb),0,this.transform.position.z+Random.Range(-bb,bb));
+					ran=new Vector3(this.transform.position.x+Random.Range(-wanderRange,wanderRange),0,this.transform.position.z+Random.Range(-wanderRange,wanderRange));
 				}
 				nma.SetDestination(ran);
 			}
