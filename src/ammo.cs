@@ -7,10 +7,10 @@ using UnityEngine;
 public class ammo : MonoBehaviour
 {
 
-    private float f;
+    private float age;
     bool active = true;
-    private Vector3 one = new Vector3(0f, 1f, 0f);
-    private Vector3 one2 = new Vector3(0f, 10f, 0f);
+    private Vector3 spin = new Vector3(0f, 1f, 0f);
+    private Vector3 fastSpin = new Vector3(0f, 10f, 0f);
 
     public int ammotype = 9;
 
@@ -26,11 +26,11 @@ public class ammo : MonoBehaviour
     {
         if (active)
         {
-            transform.Rotate(one);
+            transform.Rotate(spin);
         }
         else
         {
-            transform.Rotate(one2);
+            transform.Rotate(fastSpin);
         }
     }
 
@@ -42,9 +42,9 @@ public class ammo : MonoBehaviour
         }
         if (PhotonNetwork.isMasterClient)
         {
-            f += 1f;
-            // Only the master client counts the lifetime and destroys stale pickups.
-            if (f > 30f)
+            age += 1f;
+            // Only the master client counts the age and destroys stale pickups.
+            if (age > 30f)
             {
                 PhotonNetwork.Destroy(gameObject);
             }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class gold : MonoBehaviour
 {
 
-    private float f;
+    private float age;
     bool active = true;
 
     // Use this for initialization
@@ -30,8 +30,8 @@ public class gold : MonoBehaviour
         }
         if (PhotonNetwork.isMasterClient)
         {
-            f += 1f;
-            if (f > 30f)
+            age += 1f;
+            if (age > 30f)
             {
                 PhotonNetwork.Destroy(gameObject);
             }

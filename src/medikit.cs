@@ -6,10 +6,10 @@ using UnityEngine;
 public class medikit : MonoBehaviour
 {
 
-    private float f;
+    private float age;
     bool active = true;
-    private Vector3 one = new Vector3(0f, 1f, 0f);
-    private Vector3 one2 = new Vector3(0f, 10f, 0f);
+    private Vector3 spin = new Vector3(0f, 1f, 0f);
+    private Vector3 fastSpin = new Vector3(0f, 10f, 0f);
 
     // Use this for initialization
     void Start()
@@ -22,11 +22,11 @@ public class medikit : MonoBehaviour
     {
         if (active)
         {
-            transform.Rotate(one);
+            transform.Rotate(spin);
         }
         else
         {
-            transform.Rotate(one2);
+            transform.Rotate(fastSpin);
         }
     }
 
@@ -38,8 +38,8 @@ public class medikit : MonoBehaviour
         }
         if (PhotonNetwork.isMasterClient)
         {
-            f += 1f;
-            if (f > 30f)
+            age += 1f;
+            if (age > 30f)
             {
                 PhotonNetwork.Destroy(gameObject);
             }
