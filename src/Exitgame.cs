@@ -4,7 +4,7 @@ using UnityEngine;
 /// Quitting needs two taps within 2.2 seconds; the first tap shows the confirm object r.
 /// </summary>
 public class Exitgame : MonoBehaviour {
-	float f;
+	float confirmTime;
 	bool really;
 	public GameObject r;
 
@@ -14,8 +14,8 @@ public class Exitgame : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (f > 0) {
-			f -= Time.deltaTime;
+		if (confirmTime > 0) {
+			confirmTime -= Time.deltaTime;
 			if (!r.GetActive()) {
 				r.SetActive(true);
 			}
@@ -32,7 +32,7 @@ public class Exitgame : MonoBehaviour {
 	}
 
   public void ExitGame() {
-    f = 2.2f;
+    confirmTime = 2.2f;
     // really is set only by Update, so the very first tap can never quit.
     if (really) {
       Application.Quit();
