@@ -6,7 +6,7 @@ public class CombatTests : Play {
   static Transform Child(string manager, int i = 0) => GameObject.Find(manager).transform.GetChild(i);
 
   [Fact]
-  public void J6_MoveRunsAndTurnsTheCameraFollowsAndMoveEndStops() {
+  public void MoveRunsAndTurnsTheCameraFollowsAndMoveEndStops() {
     NoBots();
     var ann = Spawn();
     var from = ann.transform.position;
@@ -25,7 +25,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J7_FireSendsABulletThatHitsABotAndCountsTheAmmoDown() {
+  public void FireSendsABulletThatHitsABotAndCountsTheAmmoDown() {
     NoBots();
     var ann = Spawn();
     var bob = Bot("Bob", 1, ann.transform.position + new Vector3(0, 0, 6));
@@ -39,7 +39,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J8_WeaponMenuUnlocksByLevelAndAmmoAndSwitchesTheWeaponButALockedButtonTakesNoTap() {
+  public void WeaponMenuUnlocksByLevelAndAmmoAndSwitchesTheWeaponButALockedButtonTakesNoTap() {
     NoBots();
     Do("wait 4");
     GM.WS.WC.GetComponent<WeaponSelectButton>().OnClicked();
@@ -68,7 +68,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J9_GrenadePickupThrowAndBlast() {
+  public void GrenadePickupThrowAndBlast() {
     NoBots();
     var ann = Spawn();
     PhotonNetwork.InstantiateSceneObject("GItem", ann.transform.position, Quaternion.identity, 0, null);
@@ -88,7 +88,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J10_SwordHurtsWhatItTouchesAndTurnsBulletsBack() {
+  public void SwordHurtsWhatItTouchesAndTurnsBulletsBack() {
     NoBots();
     var ann = Spawn();
     GM.WS.OnClicked(8);
@@ -104,7 +104,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J11_MasterFillsTheArenaAndEachPickupServesThePlayer() {
+  public void MasterFillsTheArenaAndEachPickupServesThePlayer() {
     Do("wait 14");
     Assert.Equal(new[] { 7, 1, 12, 9, 9, 9 }, new[] { "Medi", "GoldManager", "ItemManager", "GManager", "AmmoManager", "AIManager" }.Select(m => GameObject.Find(m).transform.childCount));
     var old = Child("Medi");
@@ -124,7 +124,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J12_ExperienceLevelsUpGrowsAndSlowsTheTamperedDie() {
+  public void ExperienceLevelsUpGrowsAndSlowsTheTamperedDie() {
     NoBots();
     var ann = Spawn();
     GM.addExp(25);
@@ -141,7 +141,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J13_HitsLowerHealthWhichComesBackAndSelfdeadKills() {
+  public void HitsLowerHealthWhichComesBackAndSelfdeadKills() {
     NoBots();
     var ann = Spawn();
     var bob = Bot("Bob", 1, ann.transform.position + new Vector3(0, 0, 6));
@@ -157,7 +157,7 @@ public class CombatTests : Play {
   }
 
   [Fact]
-  public void J14_BotsSpawnWanderChaseShootScoreAndDieToTheKillersGain() {
+  public void BotsSpawnWanderChaseShootScoreAndDieToTheKillersGain() {
     Do("wait 6");
     var wanderer = Child("AIManager").GetComponent<Ai>();
     Assert.Equal(wanderer.Name, wanderer.NamePan.text);

@@ -4,7 +4,7 @@ using Xunit;
 
 public class FlowTests : Play {
   [Fact]
-  public void J1_ConnectsFailsTheRandomJoinTwiceThenCreatesARoom() {
+  public void ConnectsFailsTheRandomJoinTwiceThenCreatesARoom() {
     Do("wait 2");
     Assert.Equal("BestConnect to Server...", Text("AlretText"));
     Assert.False(Shown("MainMenu"));
@@ -15,7 +15,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J2_ServerChoiceReconnectsAndIsKeptForTheNextStart() {
+  public void ServerChoiceReconnectsAndIsKeptForTheNextStart() {
     Do("wait 4", "send serverbutton OnClicked");
     Assert.True(Shown("ServerPanel"));
     Do("send GameManager ServerSelect 2");
@@ -32,7 +32,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J3_PauseDisconnectsUnlessAnAdShowsAndResumeRejoins() {
+  public void PauseDisconnectsUnlessAnAdShowsAndResumeRejoins() {
     Spawn();
     Do("pause");
     Assert.False(PhotonNetwork.connected);
@@ -46,7 +46,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J4_PlaySpawnsTheNamedPlayerOrANumberedOne() {
+  public void PlaySpawnsTheNamedPlayerOrANumberedOne() {
     NoBots();
     Do("wait 4", "send Playbutton OnClicked", "wait 1");
     Assert.Matches("^P[0-9]{4}$", GM.PC.name);
@@ -61,7 +61,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J5_RewardedAdJoinsWith1500ExperienceAndLevelsOnTheNextGain() {
+  public void RewardedAdJoinsWith1500ExperienceAndLevelsOnTheNextGain() {
     Do("wait 4", "send NickAds_Button OnClicked", "wait 1");
     Assert.True(Shown("PlayMenu"));
     Assert.Equal("1500", Text("Score_Text"));
@@ -72,14 +72,14 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J5_AdButtonAsksForAnAdOnlyOnPhones() {
+  public void AdButtonAsksForAnAdOnlyOnPhones() {
     Application.platform = RuntimePlatform.WindowsEditor;
     Do("wait 1");
     Assert.False(Shown("NickAds_Button"));
   }
 
   [Fact]
-  public void J15_KilledByABotFallsThenTheMenuComesBack() {
+  public void KilledByABotFallsThenTheMenuComesBack() {
     NoBots();
     var ann = Spawn();
     var bob = Bot("Bob", 1, ann.transform.position + new Vector3(0, 0, 6));
@@ -99,7 +99,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J16_AnotherClientsPlayerAppearsAndItsKillReportRewardsThisPlayer() {
+  public void AnotherClientsPlayerAppearsAndItsKillReportRewardsThisPlayer() {
     NoBots();
     var ann = Spawn();
     var zed = PhotonNetwork.JoinOther("Zed");
@@ -118,7 +118,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J17_RankListsPlayersAndBotsByScore() {
+  public void RankListsPlayersAndBotsByScore() {
     NoBots();
     var ann = Spawn();
     Bot("Bob", 1, ann.transform.position + new Vector3(0, 0, 80));
@@ -128,7 +128,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J18_SkinShopRerollsForTenGold() {
+  public void SkinShopRerollsForTenGold() {
     Do("wait 4", "click 640 360");
     Assert.Equal("Need more Gold", Text("AlretText"));
     GM.setGold(25);
@@ -148,7 +148,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J19_ExitNeedsTwoTapsWithinTheConfirmTime() {
+  public void ExitNeedsTwoTapsWithinTheConfirmTime() {
     Do("wait 4", "send Exitgame ExitGame", "wait 0.1");
     Assert.True(Shown("ExitConfirm"));
     Do("wait 2.3");
@@ -158,7 +158,7 @@ public class FlowTests : Play {
   }
 
   [Fact]
-  public void J20_AlertsShowInTheirColourAndFadeAndSoundsUseThePool() {
+  public void AlertsShowInTheirColourAndFadeAndSoundsUseThePool() {
     Do("wait 4");
     GameObject.Find("AlretText").GetComponent<AlertText>().setText("Hi", 2, 1);
     Do("wait 0.5");

@@ -5,7 +5,7 @@ using Xunit;
 
 public class PluginTests : Play {
   [Fact]
-  public void J21_PopupsReportToOnCompleteAndGo() {
+  public void PopupsReportToOnCompleteAndGo() {
     var results = new System.Collections.Generic.List<WP8DialogResult>();
     var dialog = WP8Dialog.Create("Quit", "Leave the arena?");
     dialog.OnComplete = results.Add;
@@ -28,14 +28,14 @@ public class PluginTests : Play {
   }
 
   [Fact]
-  public void J22_InAppInitSucceedsOnlyForZeroAndListsNoProducts() {
+  public void InAppInitSucceedsOnlyForZeroAndListsNoProducts() {
     Assert.True(new WP8_InAppsInitResult(0).IsSucceeded);
     Assert.True(new WP8_InAppsInitResult(4).IsFailed);
     Assert.Empty(new WP8_InAppsInitResult(0).Products);
   }
 
   [Fact]
-  public void J23_SingletonFindsTheScenesInstanceOrMakesOne() {
+  public void SingletonFindsTheScenesInstanceOrMakesOne() {
     Host.Frame();
     Assert.False(WPN_Singletone<AlertText>.HasInstance);
     Assert.Same(GameObject.Find("AlretText").GetComponent<AlertText>(), WPN_Singletone<AlertText>.instance);
@@ -45,7 +45,7 @@ public class PluginTests : Play {
   }
 
   [Fact]
-  public void J24_BackButtonSurvivesSceneLoadsAndGoesBackToTheFirstScene() {
+  public void BackButtonSurvivesSceneLoadsAndGoesBackToTheFirstScene() {
     var back = WP8NativePreviewBackButton.Create();
     Host.Click(1190, 672);
     Assert.Equal("Main", SceneManager.GetActiveScene().name);
@@ -58,7 +58,7 @@ public class PluginTests : Play {
   }
 
   [Fact]
-  public void J25_MultimediaPreviewShowsItsSampleTextureAsASprite() {
+  public void MultimediaPreviewShowsItsSampleTextureAsASprite() {
     var preview = new GameObject("Preview");
     var controller = preview.AddComponent<MultimediaSceneController>();
     controller.SampleImage = preview.AddComponent<Image>();
