@@ -206,7 +206,7 @@ public static class Scene {
 
   static float F(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 
-  /// <summary>Runs one of the example's commands (shared/design.md).</summary>
+  /// <summary>Runs one of the example's commands (see the README).</summary>
   public static void Do(string line) {
     var w = line.Split('#')[0].Split(' ', StringSplitOptions.RemoveEmptyEntries);
     if (w.Length == 0) return;
