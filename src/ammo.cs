@@ -43,7 +43,7 @@ public class ammo : MonoBehaviour
         if (PhotonNetwork.isMasterClient)
         {
             age += 1f;
-            // Only the master client counts the age and destroys stale pickups.
+            // Only the master client counts the lifetime and destroys stale pickups.
             if (age > 30f)
             {
                 PhotonNetwork.Destroy(gameObject);
